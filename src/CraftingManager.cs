@@ -128,7 +128,7 @@ public class CraftingManager : MonoBehaviour
     {
         if (craftingUI != null)
         {
-            craftingUI.SetActive(true);
+            craftingUI.SetActive(!craftingUI.activeSelf);
             return;
         }
 

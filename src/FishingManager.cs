@@ -38,6 +38,14 @@ public class FishingManager : MonoBehaviour
 
     private void Update()
     {
+        // The timeout only clears the local flag; the line visual is left as it is.
+        if (fishingTimeout > 0f && Time.time > fishingTimeout)
+        {
+            Debug.LogWarning("[Fishing] Fishing timed out. Resetting.");
+            isFishing = false;
+            fishingTimeout = -1f;
+        }
+
         if (isFishing)
         {
             // Movement is measured from the position stored when the cast started; drifting more
@@ -50,8 +58,7 @@ public class FishingManager : MonoBehaviour
                 isFishing = false;
                 fishingTimeout = -1f;
             }
-            // While a cast is active, lure selection, the timeout check and new clicks are all
-            // skipped.
+            // While a cast is active, lure selection and new clicks are skipped.
             return;
         }
 
@@ -71,14 +78,6 @@ public class FishingManager : MonoBehaviour
             {
                 selectedLureID = -1;
             }
-        }
-
-        // The timeout only clears the local flag; the line visual is left as it is.
-        if (fishingTimeout > 0f && Time.time > fishingTimeout)
-        {
-            Debug.LogWarning("[Fishing] Fishing timed out. Resetting.");
-            isFishing = false;
-            fishingTimeout = -1f;
         }
 
         if (Input.GetMouseButtonDown(0))

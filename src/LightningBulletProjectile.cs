@@ -218,7 +218,7 @@ public class LightningBulletProjectile : MonoBehaviour
     /// <summary>
     /// One shared material for every spark; changing it changes all lightning effects at once.
     /// </summary>
-    static Material GetAdditiveMaterial()
+    internal static Material GetAdditiveMaterial()
     {
         if (_additiveMat != null) return _additiveMat;
         _additiveMat = new Material(Shader.Find("Sprites/Default"));
@@ -294,7 +294,7 @@ public class LightningBulletProjectile : MonoBehaviour
     /// <summary>
     /// Builds the soft dot once and reuses it for every spark.
     /// </summary>
-    static Sprite GetCircleSprite()
+    internal static Sprite GetCircleSprite()
     {
         if (_cachedCircle != null) return _cachedCircle;
 

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class GameItem
+{
+    public int id;
+    public int quantity;
+}
