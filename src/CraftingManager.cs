@@ -101,13 +101,15 @@ public class CraftingManager : MonoBehaviour
 
         // No validation done client-side. Just send the request to the server.
         ClientSend.SendChatMessage($"/craft {item1Name}+{item2Name}");
+        string tryingText = $"Trying to craft {item1Name} + {item2Name}...";
+
+        // Slots are cleared before the text is set, since ClearSlots also empties the text.
+        ClearSlots();
 
         if (resultText != null)
         {
-            resultText.text = $"Trying to craft {item1Name} + {item2Name}...";
+            resultText.text = tryingText;
         }
-
-        ClearSlots();
     }
 
     public void ClearSlots()
