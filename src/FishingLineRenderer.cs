@@ -40,15 +40,12 @@ public class FishingLineRenderer : MonoBehaviour
 
     private void Update()
     {
-        // The line follows the player while a cast is on.
-        if (player != null)
-        {
-            UpdateLine();
-        }
+        UpdateLine();
     }
 
     private void UpdateLine()
     {
+        // The line follows the player while a cast is on.
         if (player == null) return;
         line.SetPosition(0, player.position);
         line.SetPosition(1, target);
