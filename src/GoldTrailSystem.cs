@@ -138,7 +138,7 @@ public class GoldTrailSystem : MonoBehaviour
     void OnDestroy() { _instance = null; }
     
     /// <summary>
-    /// The 24x24 dot is built once and cached, unlike the one in the bolt projectile.
+    /// The 24x24 dot is built once and cached.
     /// </summary>
     private Sprite CreateCircleSprite()
     {

@@ -11,6 +11,8 @@ public class GoldenBoltProjectile : MonoBehaviour
     private bool _done = false;
     private SpriteRenderer _sr;
     private int _ownerID;
+    private static Material _additiveMat;
+    private static Sprite _cachedCircle;
 
     /// <summary>
     /// Creates a self-driving bolt; no prefab is needed since the sprite comes from the item table
@@ -91,13 +93,17 @@ public class GoldenBoltProjectile : MonoBehaviour
             sr.sprite = CreateCircleSprite();
             sr.sortingOrder = 2002;
 
-            // Each spark gets its own additive material (SrcAlpha, One), so overlapping sparks
+            // Every spark shares one additive material (SrcAlpha, One), so overlapping sparks
             // brighten rather than cover each other.
-            Material mat = new Material(Shader.Find("Sprites/Default"));
-            mat.SetInt("_SrcBlend", (int)UnityEngine.Rendering.BlendMode.SrcAlpha);
-            mat.SetInt("_DstBlend", (int)UnityEngine.Rendering.BlendMode.One);
-            mat.SetInt("_ZWrite", 0);
-            sr.material = mat;
+            if (_additiveMat == null)
+            {
+                Material mat = new Material(Shader.Find("Sprites/Default"));
+                mat.SetInt("_SrcBlend", (int)UnityEngine.Rendering.BlendMode.SrcAlpha);
+                mat.SetInt("_DstBlend", (int)UnityEngine.Rendering.BlendMode.One);
+                mat.SetInt("_ZWrite", 0);
+                _additiveMat = mat;
+            }
+            sr.material = _additiveMat;
 
             Color[] colors = {
                 new Color(1f, 1f, 0.3f), new Color(1f, 0.9f, 0f), new Color(1f, 0.75f, 0f), new Color(1f, 1f, 0.8f), new Color(1f, 1f, 1f)
@@ -116,11 +122,13 @@ public class GoldenBoltProjectile : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds a 16x16 soft dot whose alpha falls off quadratically from the centre; a new texture
-    /// is made on every call.
+    /// Builds a 16x16 soft dot whose alpha falls off quadratically from the centre, once, and
+    /// reuses it on every later call.
     /// </summary>
     private Sprite CreateCircleSprite()
     {
+        if (_cachedCircle != null) return _cachedCircle;
+
         int res = 16;
         Texture2D tex = new Texture2D(res, res);
         tex.filterMode = FilterMode.Bilinear;
@@ -133,6 +141,7 @@ public class GoldenBoltProjectile : MonoBehaviour
             tex.SetPixel(x, y, new Color(1f, 1f, 1f, alpha));
         }
         tex.Apply();
-        return Sprite.Create(tex, new Rect(0, 0, res, res), new Vector2(0.5f, 0.5f), 32f);
+        _cachedCircle = Sprite.Create(tex, new Rect(0, 0, res, res), new Vector2(0.5f, 0.5f), 32f);
+        return _cachedCircle;
     }
 }

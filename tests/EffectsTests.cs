@@ -136,6 +136,9 @@ public class EffectsTests
             }
             Assert.Equal(20, Sparks("GoldBurst").Length);
             Assert.All(Sparks("GoldBurst"), sr => Assert.True(Vector2.Distance(sr.transform.position, target) <= 0.3f));
+            // Every spark of every burst shares one dot and one material.
+            Sprite dot = Sparks("GoldBurst")[0].sprite;
+            Material material = Sparks("GoldBurst")[0].material;
 
             // The owner steps aside; the bolt still finds it.
             World.Player.transform.position += new Vector3(0f, 2f, 0f);
@@ -150,6 +153,8 @@ public class EffectsTests
             bolt = UnityEngine.Object.FindObjectsOfType<GoldenBoltProjectile>(true).Single();
             World.Frames(2);
             Assert.True(bolt == null);
+            Assert.Equal(20, Sparks("GoldBurst").Length);
+            Assert.All(Sparks("GoldBurst"), sr => { Assert.Same(dot, sr.sprite); Assert.Same(material, sr.material); });
         }
     }
 
