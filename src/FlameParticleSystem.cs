@@ -133,12 +133,12 @@ public class FlameParticleSystem : MonoBehaviour
             p.velocity *= 0.97f;
             p.velocity.y -= 0.02f * Time.deltaTime;
 
-            // t goes from 1 to 0 over the lifetime. Alpha stays full until t drops below about
-            // 0.91, and the scale shrinks with sqrt(t), so at t = 0.25 a particle is half its
-            // size.
+            // t goes from 1 to 0 over the lifetime. Alpha keeps the value chosen at spawn until
+            // t * 1.1 drops below it, and the scale shrinks with sqrt(t), so at t = 0.25 a particle
+            // is half its size.
             float t = p.lifetime / p.maxLifetime;
             Color col = p.sr.color;
-            col.a = Mathf.Clamp01(t * 1.1f);
+            col.a = Mathf.Min(col.a, Mathf.Clamp01(t * 1.1f));
             p.sr.color = col;
             p.obj.transform.localScale = Vector3.one * (p.size * Mathf.Sqrt(t));
             p.lifetime -= Time.deltaTime;
