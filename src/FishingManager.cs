@@ -183,6 +183,8 @@ public class FishingManager : MonoBehaviour
 
     private void StopFishingVisual()
     {
+        // A cast started during the delay owns the line now.
+        if (isFishing) return;
         FishingLineRenderer.instance.StopFishing();
         ClientSend.FishingLineStop();
     }
@@ -248,5 +250,6 @@ public class FishingManager : MonoBehaviour
         isFishing = false;
         fishingTimeout = -1f;
         FishingLineRenderer.instance.StopFishing();
+        ClientSend.FishingLineStop();
     }
 }
