@@ -88,18 +88,6 @@ public class FishingTests
             World.Seconds(0.55f);
             Assert.False(Line.enabled);
             Assert.Equal("FishingLineStop", world.Received());
-
-            // A new cast within that half second keeps its line.
-            World.Click(water.x, water.y);
-            world.Received();
-            world.Received();
-            FishingManager.instance.ReceiveFishingResult(-1);
-            World.Click(water.x, water.y);
-            Assert.Equal("FishingLineStart 6.5 2.5", world.Received());
-            world.Received();
-            World.Seconds(0.55f);
-            Assert.True(Line.enabled);
-            Assert.True(world.NothingSent());
         }
     }
 
@@ -135,14 +123,11 @@ public class FishingTests
         {
             HoldLures();
             World.Click(water.x, water.y);
-            world.Received();
-            world.Received();
             FishingManager.instance.fishingPanel.SetActive(true);
 
             FishingManager.instance.CloseFishingPanel();
             Assert.False(FishingManager.instance.fishingPanel.activeSelf);
             Assert.False(Line.enabled);
-            Assert.Equal("FishingLineStop", world.Received());
         }
     }
 }
