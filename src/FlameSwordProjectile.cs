@@ -98,7 +98,7 @@ public class FlameSwordProjectile : MonoBehaviour
             particleGo.transform.localScale = Vector3.one * size;
 
             SpriteRenderer sr = particleGo.AddComponent<SpriteRenderer>();
-            sr.sprite = CreateCircleSprite();
+            sr.sprite = GetCircleSprite();
             // Draw order is rings at 2002, streaks and bursts at 2003, and cores at 2004 on top.
             sr.sortingOrder = 2003;
             sr.material = GetAdditiveMat();
@@ -133,7 +133,7 @@ public class FlameSwordProjectile : MonoBehaviour
         core.transform.localScale = Vector3.one * coreSize;
 
         SpriteRenderer coreSr = core.AddComponent<SpriteRenderer>();
-        coreSr.sprite = CreateCircleSprite();
+        coreSr.sprite = GetCircleSprite();
         coreSr.sortingOrder = 2004;
         coreSr.material = GetAdditiveMat();
         coreSr.color = new Color(1f, 1f, 0.8f, 1f);
@@ -165,7 +165,7 @@ public class FlameSwordProjectile : MonoBehaviour
             go.transform.localScale = Vector3.one * size;
 
             SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-            sr.sprite = CreateCircleSprite();
+            sr.sprite = GetCircleSprite();
             sr.sortingOrder = 2003;
             sr.material = GetAdditiveMat();
 
@@ -217,7 +217,7 @@ public class FlameSwordProjectile : MonoBehaviour
                 go.transform.localScale = Vector3.one * size;
 
                 SpriteRenderer sr = go.AddComponent<SpriteRenderer>();
-                sr.sprite = CreateCircleSprite();
+                sr.sprite = GetCircleSprite();
                 sr.sortingOrder = 2002;
                 sr.material = GetAdditiveMat();
                 sr.color = ringColors[ring];
@@ -243,7 +243,7 @@ public class FlameSwordProjectile : MonoBehaviour
             core.transform.localScale = Vector3.one * size;
 
             SpriteRenderer sr = core.AddComponent<SpriteRenderer>();
-            sr.sprite = CreateCircleSprite();
+            sr.sprite = GetCircleSprite();
             sr.sortingOrder = 2004;
             sr.material = GetAdditiveMat();
 
@@ -281,7 +281,7 @@ public class FlameSwordProjectile : MonoBehaviour
     /// <summary>
     /// Gets or creates a cached soft-edge circle sprite.
     /// </summary>
-    private Sprite CreateCircleSprite()
+    private Sprite GetCircleSprite()
     {
         // The sprite is built once per run and shared by all particles.
         if (_cachedCircle != null) return _cachedCircle;

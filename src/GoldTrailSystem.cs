@@ -64,7 +64,7 @@ public class GoldTrailSystem : MonoBehaviour
         obj.transform.SetParent(GameManager.instance.effects.transform);
         
         SpriteRenderer sr = obj.AddComponent<SpriteRenderer>();
-        sr.sprite = CreateCircleSprite();
+        sr.sprite = GetCircleSprite();
         sr.material = GetAdditiveMaterial();
         sr.sortingOrder = 1999;
         
@@ -140,7 +140,7 @@ public class GoldTrailSystem : MonoBehaviour
     /// <summary>
     /// The 24x24 dot is built once and cached.
     /// </summary>
-    private Sprite CreateCircleSprite()
+    private Sprite GetCircleSprite()
     {
         if (_cachedCircleSprite != null) return _cachedCircleSprite;
         

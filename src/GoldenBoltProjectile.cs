@@ -90,7 +90,7 @@ public class GoldenBoltProjectile : MonoBehaviour
             p.transform.localScale = Vector3.one * size;
 
             SpriteRenderer sr = p.AddComponent<SpriteRenderer>();
-            sr.sprite = CreateCircleSprite();
+            sr.sprite = GetCircleSprite();
             sr.sortingOrder = 2002;
 
             // Every spark shares one additive material (SrcAlpha, One), so overlapping sparks
@@ -125,7 +125,7 @@ public class GoldenBoltProjectile : MonoBehaviour
     /// Builds a 16x16 soft dot whose alpha falls off quadratically from the centre, once, and
     /// reuses it on every later call.
     /// </summary>
-    private Sprite CreateCircleSprite()
+    private Sprite GetCircleSprite()
     {
         if (_cachedCircle != null) return _cachedCircle;
 
