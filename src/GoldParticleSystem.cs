@@ -49,10 +49,10 @@ public class GoldParticleSystem : MonoBehaviour
     public static void Spawn(Vector2 origin, Vector2 clickPosition)
     {
         var system = GetOrCreate();
-        system.Initialize(origin, clickPosition);
+        system.SpawnParticles(origin, clickPosition);
     }
     
-    private void Initialize(Vector2 origin, Vector2 clickPosition)
+    private void SpawnParticles(Vector2 origin, Vector2 clickPosition)
     {
         // With origin equal to clickPosition the direction is zero, and the particles then scatter
         // only by the small perpendicular spread.
