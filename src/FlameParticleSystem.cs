@@ -89,10 +89,10 @@ public class FlameParticleSystem : MonoBehaviour
         baseColor.a = baseAlpha;
         p.sr.color = baseColor;
 
-        float angle = Random.Range(-0.7f, 0.7f);
+        float drift = Random.Range(-0.7f, 0.7f);
         float speed = Random.Range(minSpeed, maxSpeed);
         // The x component is a sideways drift; y is the upward speed.
-        p.velocity = new Vector2(angle, speed);
+        p.velocity = new Vector2(drift, speed);
         p.size = Random.Range(minSize, maxSize);
         p.obj.transform.position = position + new Vector2(Random.Range(-0.2f, 0.2f), Random.Range(0f, 0.15f));
         p.obj.transform.localScale = Vector3.one * p.size;
