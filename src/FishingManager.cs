@@ -85,7 +85,7 @@ public class FishingManager : MonoBehaviour
             // Clicks that land on UI never cast.
             if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject()) return;
 
-            Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector2 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             // Flooring maps the world point to its tile, so x = 3.7 falls in tile 3.
             Vector2Int tile = new Vector2Int(Mathf.FloorToInt(mousePos.x), Mathf.FloorToInt(mousePos.y));
@@ -134,8 +134,7 @@ public class FishingManager : MonoBehaviour
             return;
         }
 
-        var inv = InventoryManager.instance;
-        if (!inv.HasItem(211))
+        if (!InventoryManager.instance.HasItem(211))
         {
             return;
         }
