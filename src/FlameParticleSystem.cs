@@ -85,8 +85,7 @@ public class FlameParticleSystem : MonoBehaviour
         p.sr.sortingOrder = 2001;
 
         Color baseColor = flameColors[Random.Range(0, flameColors.Length)];
-        float baseAlpha = Random.Range(0.85f, 1f);
-        baseColor.a = baseAlpha;
+        baseColor.a = Random.Range(0.85f, 1f);
         p.sr.color = baseColor;
 
         float drift = Random.Range(-0.7f, 0.7f);

@@ -97,11 +97,10 @@ public class GoldenBoltProjectile : MonoBehaviour
             // brighten rather than cover each other.
             if (_additiveMat == null)
             {
-                Material mat = new Material(Shader.Find("Sprites/Default"));
-                mat.SetInt("_SrcBlend", (int)UnityEngine.Rendering.BlendMode.SrcAlpha);
-                mat.SetInt("_DstBlend", (int)UnityEngine.Rendering.BlendMode.One);
-                mat.SetInt("_ZWrite", 0);
-                _additiveMat = mat;
+                _additiveMat = new Material(Shader.Find("Sprites/Default"));
+                _additiveMat.SetInt("_SrcBlend", (int)UnityEngine.Rendering.BlendMode.SrcAlpha);
+                _additiveMat.SetInt("_DstBlend", (int)UnityEngine.Rendering.BlendMode.One);
+                _additiveMat.SetInt("_ZWrite", 0);
             }
             sr.material = _additiveMat;
 
